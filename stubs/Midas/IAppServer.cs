@@ -1,0 +1,27 @@
+// Sustituto (stand-in) de la interfaz IAppServer de la biblioteca de tipos MIDAS (midas.dll),
+// que ningún registro de paquetes sirve: solo los siete métodos que KNmMapos implementa.
+namespace Midas {
+    using System.Runtime.InteropServices;
+    
+    
+    /// <summary>
+    /// Interfaz de proveedor MIDAS que llama el cliente Delphi
+    /// </summary>
+    [ComVisibleAttribute(true)]
+    public interface IAppServer {
+        
+        object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData);
+        
+        object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData);
+        
+        object AS_DataRequest(string ProviderName, object Data);
+        
+        object AS_GetProviderNames();
+        
+        object AS_GetParams(string ProviderName, ref object OwnerData);
+        
+        object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData);
+        
+        void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData);
+    }
+}
