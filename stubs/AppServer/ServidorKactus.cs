@@ -9,6 +9,7 @@ namespace AppServer {
     using System.ServiceModel.Description;
     
     
+    // IncludeExceptionDetailInFaults: sin él, Mono cambia el mensaje de cada FaultException por uno genérico
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class ServidorKactus : IAppServerWcf {
         
