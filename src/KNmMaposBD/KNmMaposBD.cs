@@ -262,12 +262,12 @@ namespace KNmMaposBD {
             catch(CommunicationException e){
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch(TimeoutException e) {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch(Exception e){
                 throw new System.Runtime.InteropServices.COMException(e.Message);

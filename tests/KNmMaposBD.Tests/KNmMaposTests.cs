@@ -150,16 +150,20 @@ namespace KNmMaposBD.Tests {
             object dueno = null;
             Assert.Equal(new object[] { "SELECT 3", "x" }, mapos.AS_GetRecords("P1", 1, out registros, 0, "SELECT 3", ref parametros, ref dueno));
             host.Close();
+            // El servidor responde pero sin el servicio: el nuevo ingreso falla y no se repite la llamada
+            host = ServidorKactus.Abrir("localhost:8612", "Otro");
+            Assert.Throws<COMException>(() => mapos.EjecutarSQL(new object[] { "SELECT 4" }, out datos, out error));
+            host.Close();
         }
         
         [Fact]
-        public void ProgramLogin_con_la_conexion_perdida_devuelve_0_y_el_error() {
+        public void ProgramLogin_con_la_conexion_perdida_devuelve_1_y_el_error() {
             ServiceHost host = ServidorKactus.Abrir("localhost:8613", "KNmMaposWCF");
             KNmMapos mapos = KNmMaposTests.Conectar("localhost:8613");
             host.Close();
             object datos;
             string error;
-            Assert.Equal(0, mapos.ProgramLogin(new object[] { "ana", "clave" }, out datos, out error));
+            Assert.Equal(1, mapos.ProgramLogin(new object[] { "ana", "clave" }, out datos, out error));
             Assert.Equal(0, datos);
             Assert.False(string.IsNullOrEmpty(error));
         }
