@@ -11,7 +11,7 @@ namespace KNmMaposBD
     [GuidAttribute("781ECBFA-D913-4388-B1CF-5BC3CC09CB1F")]
     public interface IKNmMapos
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStServicio);
         
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         
@@ -57,9 +57,9 @@ namespace KNmMaposBD {
         
         private string g_Txterror;
         
-        private string g_valueA;
+        private string g_servidor;
         
-        private string g_valueB;
+        private string g_servicio;
         
         public KNmMapos() {}
                 
@@ -440,16 +440,16 @@ namespace KNmMaposBD {
         }
         
         private void InicializaServer(){
-            this.Set_Appserver(g_valueA,g_valueB);
+            this.Set_Appserver(g_servidor,g_servicio);
             if(this.ProgramLogin(this.g_data_in,out this.g_data_out,out this.g_Txterror)==1){
                 throw new System.Runtime.InteropServices.COMException(this.g_Txterror);
             }
         }
         
-        public void Set_Appserver(string valueA, string valueB) {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new KactusDiscovery.ServiceWrapper<global::KNmMaposBD.ServiceReference.IAppServerWcf>(valueA,valueB).Channel;
+        public void Set_Appserver(string pStServidor, string pStServicio) {
+            g_servidor = pStServidor;
+            g_servicio = pStServicio;
+            com = new KactusDiscovery.ServiceWrapper<global::KNmMaposBD.ServiceReference.IAppServerWcf>(pStServidor,pStServicio).Channel;
         }
         
         private void OnChannelFaulted(object sender, EventArgs e) {

@@ -13,11 +13,11 @@ namespace KactusDiscovery {
         
         private T channel;
         
-        /// <param name="valueA">Servidor como host:puerto</param>
-        /// <param name="valueB">Nombre del servicio</param>
-        public ServiceWrapper(string valueA, string valueB) {
+        /// <param name="servidor">Servidor como host:puerto</param>
+        /// <param name="servicio">Nombre del servicio</param>
+        public ServiceWrapper(string servidor, string servicio) {
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
-            EndpointAddress address = new EndpointAddress("net.tcp://" + valueA + "/" + valueB);
+            EndpointAddress address = new EndpointAddress("net.tcp://" + servidor + "/" + servicio);
             ChannelFactory<T> factory = new ChannelFactory<T>(binding, address);
             SerializadorTiposConocidos.Aplicar(factory.Endpoint);
             this.channel = factory.CreateChannel();
