@@ -106,7 +106,7 @@ namespace KNmMaposBD {
                 Params = "";
             }
             object [] wS_Params;
-            if((Params is object[] && !(Params is DBNull))) {
+            if((Params is object[])) {
                 wS_Params = ((object[])(Params));
             }
             else {
@@ -369,8 +369,7 @@ namespace KNmMaposBD {
             try
             {
                 object [] wS_pDataIN = ((object[])(pDataIN));
-                int returnValue = com.GenerarRMT(wS_pDataIN);
-                return returnValue;
+                return com.GenerarRMT(wS_pDataIN);
             }
             catch(FaultException e){
                 throw new System.Runtime.InteropServices.COMException(e.Message);
@@ -461,7 +460,7 @@ namespace KNmMaposBD {
                     ((IClientChannel)(this.com)).Abort();
                     return;
                 }
-                ((ICommunicationObject)(((IClientChannel)(this.com)))).Close();
+                ((IClientChannel)(this.com)).Close();
             }
         }
     }
